@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
-using DBScript.AttributeDef;
 using MySql.Data.MySqlClient;
 using System.Data.SQLite;
 

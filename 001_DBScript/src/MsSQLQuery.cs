@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Text;
-using DBScript.AttributeDef;
 using DBScript.Utils;
 using System.Data.SQLite;
 using System.Runtime.CompilerServices;

@@ -479,6 +479,16 @@ namespace DBScript
         /// 设置查询的表
         /// </summary>
         /// <param name="table"></param>
+        /// <returns></returns>
+        public virtual IDBBase From(string table)
+        {
+            QueryBuilder.Table = table;
+            return this;
+        }
+        /// <summary>
+        /// 设置查询的表
+        /// </summary>
+        /// <param name="table"></param>
         /// <param name="pkey"></param>
         /// <returns></returns>
         public virtual IDBBase From(string table, string pkey)

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SQLite;
 using System.Data.SqlClient;
 using System.Text;
-using DBScript.AttributeDef;
 using DBScript.Utils;
 
 namespace DBScript

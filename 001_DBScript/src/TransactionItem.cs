@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Data.Common;
-using DBScript.AttributeDef;
 using System.Data.SqlClient;
 using System.Data.SQLite;
 using System.Collections.Concurrent;

@@ -5,7 +5,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 
 dotnet build tests/Tests.csproj -nologo -v q
-# dotnet build 002_eBlogWeb/eBlogWeb.csproj -nologo -v q
+dotnet build 002_eBlogWeb/eBlogWeb.csproj -nologo -v q
 
 if ! mysqladmin ping -h 127.0.0.1 --silent 2>/dev/null; then
     mkdir -p /run/mysqld && chown mysql:mysql /run/mysqld

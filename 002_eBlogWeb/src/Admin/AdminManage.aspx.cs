@@ -198,7 +198,12 @@ namespace eBlog.Web.Admin
         /// </summary>
         private void delInfo()
         {
-            
+            string ids = PageValidate.Form("checkallid");
+            foreach (string s in (string.IsNullOrEmpty(ids) ? id.ToString() : ids).Split(','))
+            {
+                int delId;
+                if (int.TryParse(s.Trim(), out delId)) { dal.Delete<eBlog.Entity.Admin>(delId); }
+            }
             Response.Redirect(Request.Url.AbsolutePath); 
         }
 

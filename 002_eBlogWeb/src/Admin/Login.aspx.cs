@@ -64,10 +64,11 @@ namespace eBlog.Web.Admin
             {
                 string[] str = (string[])errorInfo.ToArray(typeof(string));
                 string strValue = String.Join("\\n", str);
+                MessageBox.Show(this, strValue);
                 return;
             }
             string uname = PageValidate.Form("admin_username");
-            string upass = Security.MD5.Encrypt(PageValidate.Form("admin_password"));
+            string upass = MD5.Encrypt(PageValidate.Form("admin_password"));
             string utoke = PageValidate.Form("admin_safecode");
 
             if (utoke != ConfigHelper.SiteKey)

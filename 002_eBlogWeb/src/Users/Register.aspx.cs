@@ -59,7 +59,7 @@ namespace eBlog.Web.Users
                     User user = new User();
                     user.Email = email;
                     user.LoginName = username;
-                    user.PassWord = MD5.ADD(pwd);
+                    user.PassWord = MD5.Encrypt(pwd);
                     user.Enable = true;
                     user.CreateTime = DateTime.Now;
                     var userid = UserService.AddUser(user);

@@ -18,5 +18,14 @@ mysql -e "CREATE DATABASE IF NOT EXISTS dbscript_test;
   GRANT ALL ON dbscript_test.* TO 'dbscript'@'localhost';
   GRANT ALL ON dbscript_test.* TO 'dbscript'@'127.0.0.1';"
 
+# 站点测试用站点根目录的副本和新数据库,不动 002_eBlogWeb/src/App_Data/eblog.db
+export EBLOG_SITE="$PWD/.run/test-site" EBLOG_URL="http://127.0.0.1:8090"
+rm -rf "$EBLOG_SITE" && mkdir -p .run && cp -r 002_eBlogWeb/src "$EBLOG_SITE" && rm -f "$EBLOG_SITE/App_Data/eblog.db"
+sed -i "s#http://127.0.0.1:8080/#$EBLOG_URL/#" "$EBLOG_SITE/web.config"
+SITE="$EBLOG_SITE" PORT=8090 FCGI_PORT=9090 RUN="$PWD/.run/test-nginx" ./start.sh > .run/test-site.log 2>&1 &
+site_pid=$!
+trap 'kill $site_pid 2>/dev/null; wait $site_pid 2>/dev/null' EXIT
+for i in $(seq 1 60); do curl -sf -o /dev/null "$EBLOG_URL/Admin/Login.aspx" && break; sleep 1; done
+
 runner="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 mono "$runner" tests/bin/Debug/net48/Tests.dll

@@ -54,7 +54,7 @@ namespace eBlog.Entity
         public string CodeName { get; set; }
 
         /// <summary>
-        /// 评论状态,0允许评论
+        /// 评论状态
         /// </summary>
         public int CommentStatus { get; set; }
 

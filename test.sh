@@ -24,7 +24,7 @@ rm -rf "$EBLOG_SITE" && mkdir -p .run && cp -r 002_eBlogWeb/src "$EBLOG_SITE" &&
 sed -i "s#http://127.0.0.1:8080/#$EBLOG_URL/#" "$EBLOG_SITE/web.config"
 SITE="$EBLOG_SITE" PORT=8090 FCGI_PORT=9090 RUN="$PWD/.run/test-nginx" ./start.sh > .run/test-site.log 2>&1 &
 site_pid=$!
-trap 'rc=$?; kill $site_pid 2>/dev/null; wait $site_pid 2>/dev/null; exit $rc' EXIT
+trap 'rc=$?; kill $site_pid 2>/dev/null; wait $site_pid 2>/dev/null || true; exit $rc' EXIT
 for i in $(seq 1 60); do curl -sf -o /dev/null "$EBLOG_URL/Admin/Login.aspx" && break; sleep 1; done
 
 runner="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"

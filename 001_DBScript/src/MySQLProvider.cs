@@ -122,12 +122,12 @@ string.Format("{0}@{1}", this.GetConnName(QueryType.Read), conn.DataSource),
 ex.ToString(),
 RunTime()//计算时间
 ));
+                throw;
             }
             finally
             {
                 ReSet();
             }
-            return null;
         }
 
         /// <summary>
@@ -209,6 +209,7 @@ string.Format("{0}@{1}", this.GetConnName(qty), conn.DataSource),
 ex.ToString(),
 RunTime()//计算时间
 ));
+                        throw;
                     }
                     finally
                     {
@@ -216,7 +217,6 @@ RunTime()//计算时间
                     }
                 }
             }
-            return null;
         }
 
         /// <summary>
@@ -291,6 +291,7 @@ string.Format("{0}@{1}", this.GetConnName(qty), conn.DataSource),
 ex.ToString(),
 RunTime()//计算时间
 ));
+                        throw;
                     }
                     finally
                     {
@@ -298,7 +299,6 @@ RunTime()//计算时间
                     }
                 }
             }
-            return 0;
         }
 
         /// <summary>
@@ -386,6 +386,7 @@ string.Format("{0}@{1}", this.GetConnName(QueryType.Transaction), conn.DataSourc
 ex.ToString(),
 DateTime.Now
 ));
+                        throw;
                     }
                 }
 

@@ -127,9 +127,7 @@ namespace DBScript
             {
                 sb.AppendFormat(" where {0}", Where);
             }
-            // Unlike the other exports, this one is returned without ExportDeal, so any @ markers
-            // stay unchanged.
-            return sb.ToString();
+            return ExportDeal(sb.ToString());
         }
 
         /// <summary>

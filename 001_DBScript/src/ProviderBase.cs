@@ -273,11 +273,12 @@ namespace DBScript
 
             // Random.Next excludes its upper bound. With read/write splitting a read picks from
             // index 1 to Count-1, so index 0 serves as the write connection. For example, with
-            // three connections a read goes to index 1 or 2. Any query type other than Read keeps
-            // idx at 0.
-            Random rd = new Random();
+            // three connections a read goes to index 1 or 2; with only one, reads use it too. Any
+            // query type other than Read keeps idx at 0. Each call seeds its own Random from a new
+            // Guid, so calls in quick succession do not repeat one choice.
+            Random rd = new Random(Guid.NewGuid().GetHashCode());
             int idx = 0;
-            if (RWSeparate && qty == QueryType.Read) //启用分布式
+            if (RWSeparate && qty == QueryType.Read && connNames.Count > 1) //启用分布式
             {
                 //读写分离时
                 idx = rd.Next(1, connNames.Count);
@@ -690,8 +691,8 @@ namespace DBScript
             object obj = this.ExecuteScalar(QueryType.Read);
             if (obj != null)
             {
-                // The scalar result is cast directly, so it must already be a string.
-                return (string)obj;
+                // A value of another type, such as a number, is returned as its text.
+                return obj.ToString();
             }
             else
             {
@@ -878,9 +879,12 @@ namespace DBScript
                     {
                         try
                         {
-                            // A value that Convert.ChangeType cannot convert is ignored, leaving
-                            // the property at its default.
-                            pi.SetValue(t, Convert.ChangeType(dataRow[current.Name], pi.PropertyType), (object[])null);
+                            // A nullable property takes its underlying type and an enum its number.
+                            // A value that still cannot be converted is ignored, leaving the
+                            // property at its default.
+                            Type type = Nullable.GetUnderlyingType(pi.PropertyType) ?? pi.PropertyType;
+                            object value = dataRow[current.Name];
+                            pi.SetValue(t, type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, type), (object[])null);
                         }
                         catch
                         {
@@ -932,12 +936,17 @@ namespace DBScript
             List<T> items = new List<T>();
             if (dr != null)
             {
-                while (dr.Read())
-                    items.Add(this.GetModel<T>(dr));
-
-                // The reader is disposed here, so callers must not reuse it after this method
-                // returns.
-                dr.Dispose();
+                try
+                {
+                    while (dr.Read())
+                        items.Add(this.GetModel<T>(dr));
+                }
+                finally
+                {
+                    // The reader is disposed here, also when mapping a row fails, so callers must
+                    // not reuse it after this method returns.
+                    dr.Dispose();
+                }
             }
             return items;
         }
@@ -997,13 +1006,19 @@ namespace DBScript
         public virtual void Commit()
         {
             // Runs all queued items in a single transaction, then clears the queue and resets the
-            // builder.
-            ExecuteSqlTran(TranList);
-            this.IsBeginTran = false;
-            TranList = new List<TransactionItem>();
-            // ReSet leaves QueryBuilder null, so the next chained call needs SetQuery before it
-            // touches the builder.
-            ReSet();
+            // builder, also when the transaction fails and its error is passed on.
+            try
+            {
+                ExecuteSqlTran(TranList);
+            }
+            finally
+            {
+                this.IsBeginTran = false;
+                TranList = new List<TransactionItem>();
+                // ReSet leaves QueryBuilder null, so the next chained call needs SetQuery before it
+                // touches the builder.
+                ReSet();
+            }
         }
         #endregion
         #region 执行

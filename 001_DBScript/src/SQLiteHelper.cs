@@ -460,10 +460,9 @@ namespace DBScript
                 {
                     conn.Open();
                 }
-                // CloseConnection ties the transaction's connection to the reader, so closing the
-                // returned reader also closes the connection the transaction runs on; read the
-                // results before committing or issuing further commands on it.
-                return command.ExecuteReader(CommandBehavior.CloseConnection);//关闭DataReader时关闭connection连接
+                // The transaction's connection stays open when the reader is closed, so the caller
+                // can still commit or roll back on it.
+                return command.ExecuteReader();
             }
             catch
             {

@@ -134,12 +134,12 @@ string.Format("{0}@{1}", this.GetConnName(QueryType.Read), conn.DataSource),
 ex.ToString(),
 RunTime()//计算时间
 ));
+                throw;
             }
             finally
             {
                 ReSet();
             }
-            return null;
         }
 
         /// <summary>
@@ -221,6 +221,7 @@ string.Format("{0}@{1}", this.GetConnName(qty), conn.DataSource),
 ex.ToString(),
 RunTime()//计算时间
 ));
+                        throw;
                     }
                     finally
                     {
@@ -228,7 +229,6 @@ RunTime()//计算时间
                     }
                 }
             }
-            return null;
         }
 
         /// <summary>
@@ -303,6 +303,7 @@ string.Format("{0}@{1}", this.GetConnName(qty), conn.DataSource),
 ex.ToString(),
 RunTime()//计算时间
 ));
+                        throw;
                     }
                     finally
                     {
@@ -310,7 +311,6 @@ RunTime()//计算时间
                     }
                 }
             }
-            return 0;
         }
 
         /// <summary>
@@ -398,6 +398,7 @@ string.Format("{0}@{1}", this.GetConnName(QueryType.Transaction), conn.DataSourc
 ex.ToString(),
 DateTime.Now
 ));
+                        throw;
                     }
                 }
 

@@ -99,9 +99,7 @@ namespace DBScript
             {
                 builder.AppendFormat(" where {0}", this.Where);
             }
-            // This return skips ExportDeal, so "@" placeholders reach SQLite unchanged; SQLite
-            // also accepts the "@" prefix.
-            return builder.ToString();
+            return ExportDeal(builder.ToString());
         }
 
         public override string ExportDeal(string sql)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using DBScript;
@@ -47,6 +48,8 @@ namespace Tests.DBScriptJobs
             Assert.Equal(1, db.From<Article>().GetCount());
             db.SwitchEnd();
             Assert.Equal(0, db.From<Article>().GetCount());
+            // distributed and read/write split over one database: reads go to it
+            Assert.Equal(1, DBFactory.GetDbProvider("Db1", true, true).From<Article>().GetCount());
         }
 
         [Fact]
@@ -80,6 +83,24 @@ namespace Tests.DBScriptJobs
             }
         }
 
+        class Typed : DBModel
+        {
+            public int? Hits { get; set; }
+            public QueryType Kind { get; set; }
+        }
+
+        [Fact]
+        public void DataTableRowsMapOntoNullableAndEnumProperties()
+        {
+            var dt = new DataTable();
+            dt.Columns.Add("Hits", typeof(long));
+            dt.Columns.Add("Kind", typeof(long));
+            dt.Rows.Add(7L, 2L);
+            Typed t = DBFactory.GetDbProvider().GetList<Typed>(dt)[0];
+            Assert.Equal(7, t.Hits);
+            Assert.Equal(QueryType.Update, t.Kind);
+        }
+
         [Fact]
         public void SQLiteHelperRunsWithAndWithoutTransaction()
         {
@@ -94,14 +115,14 @@ namespace Tests.DBScriptJobs
                 h.ExecuteNonQuery(tran, "insert into Note (Body) values ('two')");
                 Assert.Equal(2L, h.ExecuteQueryScalar(tran, "select count(*) from Note"));
                 Assert.Equal(2, h.ExecuteDataSet(tran, "select * from Note").Tables[0].Rows.Count);
-                // closing the reader closes the transaction's connection: nothing is committed
                 using (var dr = h.ExecuteDataReader(tran, "select Body from Note order by ID desc"))
                 {
                     Assert.True(dr.Read());
                     Assert.Equal("two", dr.GetString(0));
                 }
+                tran.Commit();
             }
-            Assert.Equal(1, h.ExecuteDataSet("select * from Note").Tables[0].Rows.Count);
+            Assert.Equal(2, h.ExecuteDataSet("select * from Note").Tables[0].Rows.Count);
             using (var dr = h.ExecuteDataReader("select Body from Note"))
             {
                 Assert.True(dr.Read());
@@ -116,6 +137,8 @@ namespace Tests.DBScriptJobs
             Assert.Equal("select * from (select *, row_number() over(order by ID) as row from Article where Hits>@h) a where row between 11 and 20", db.QueryBuilder.ExportList());
             Assert.Equal("select top 1 * from Article where Hits>@h", db.QueryBuilder.ExportModel());
             Assert.Equal("delete Article where Hits>@h", db.QueryBuilder.ExportDelete());
+            var mysql = (ProviderBase)DBFactory.GetDbProvider("MySQL").From<Article>().Where("Hits>@h");
+            Assert.Equal("delete from Article where Hits>?h", mysql.QueryBuilder.ExportDelete());
             var db2k = (ProviderBase)DBFactory.GetDbProvider("MsSQL2k").From<Article>().Where("Hits>@h").Page(2, 10);
             Assert.Equal("select top 10 * from Article where (Hits>@h) and ID not in (select top 10 ID from Article where (Hits>@h) order by ID) order by ID", db2k.QueryBuilder.ExportList());
             Assert.Equal("select count(1) from Article where Hits>@h", db2k.QueryBuilder.ExportExists());

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Linq;
 using DBScript;
 using Xunit;
@@ -45,6 +46,7 @@ namespace Tests.DBScriptJobs
             Assert.Equal(2, db.From<Article>().Where("Hits>@h").SetInt("h", 3).GetCount());
             Assert.Equal(5, db.From<Article>().MaxInt("Hits"));
             Assert.Equal("a5", db.From<Article>().Select("Title").Where("Hits=5").GetString());
+            Assert.Equal("4", db.From<Article>().Select("Hits").Where("Title='a4'").GetString());
             Assert.Equal(4, db.From<Article>().Select("Hits").Where("Title='a4'").GetInt());
             Assert.True(db.From<Article>().Exists(a.ID));
             Assert.False(db.From<Article>().Exists(999));
@@ -102,8 +104,19 @@ namespace Tests.DBScriptJobs
             db.BeginTransaction();
             db.From<Article>().Where("Hits=2").Delete();
             db.SetSQL("insert into NoSuchTable values (1)").ExecuteNonQuery();
-            db.Commit();
+            Assert.ThrowsAny<DbException>(() => db.Commit());
             Assert.True(db.From<Article>().Where("Hits=2").Exists());
+            // the failed commit ended the transaction: this delete runs at once
+            Assert.Equal(1, db.From<Article>().Where("Hits=2").Delete());
+        }
+
+        [Fact]
+        public void FailingStatementsThrow()
+        {
+            Assert.ThrowsAny<DbException>(() => db.SetSQL("select x from NoSuchTable").ExecuteScalar());
+            Assert.ThrowsAny<DbException>(() => db.From("NoSuchTable", "ID").GetReader());
+            Assert.ThrowsAny<DbException>(() => db.From("NoSuchTable").Where("ID=@ID").SetInt("ID", 1).Delete());
+            Assert.Equal(5, db.From<Article>().GetCount());
         }
     }
 

@@ -29,16 +29,18 @@ namespace DBScript.Utils
                     // The header line is written only when the file is first created.
                     if (!File.Exists(filePath))
                     {
-                        StreamWriter swFirst = File.CreateText(filePath);
-                        swFirst.WriteLine("---日志开始---" + DateTime.Now.ToString());
-                        swFirst.Flush();
-                        swFirst.Close();
+                        using (StreamWriter swFirst = File.CreateText(filePath))
+                        {
+                            swFirst.WriteLine("---日志开始---" + DateTime.Now.ToString());
+                            swFirst.Flush();
+                        }
                     }
 
-                    StreamWriter sw = File.AppendText(filePath);
-                    sw.WriteLine("--" + DateTime.Now.ToString() + "---" + content);
-                    sw.Flush();
-                    sw.Close();
+                    using (StreamWriter sw = File.AppendText(filePath))
+                    {
+                        sw.WriteLine("--" + DateTime.Now.ToString() + "---" + content);
+                        sw.Flush();
+                    }
                 }
                 catch (Exception)
                 {

@@ -88,9 +88,16 @@ namespace Tests.Web
             Assert.Equal(name + "x|c2", Q("select Title || '|' || Content from Posts where ID={0}", id));
             AssertListed("PostsManage.aspx", "Posts", name + "x");
 
-            site.PostBack("/Admin/PostsManage.aspx?action=add", "txtTitle", name + "2", "txtSummary", "s", "txtContent", "c", "txtTag", name + "a", "ddlType", "0", "btnSave", "x");
+            // a tag named as a category, twice; no category posted (empty list): saved, one new tag, no category
+            Site.Scalar("insert into Terms (Name, Count, Type) values ('" + name + "c', 0, 1)");
+            site.PostBack("/Admin/PostsManage.aspx?action=add", "txtTitle", name + "2", "txtSummary", "s", "txtContent", "c", "txtTag", name + "c," + name + "c", "btnSave", "x");
+            string id2 = Q("select ID from Posts where Title='{0}'", name + "2");
+            Assert.Equal(Q("select ID from Terms where Type=2 and Count=1 and Name='{0}c'", name) + "|0", Q("select Tag || '|' || TypeID from Posts where ID={0}", id2));
+            // a post without category is put into one
+            site.PostBack("/Admin/PostsManage.aspx?action=edit&id=" + id2, "txtTitle", name + "2", "txtSummary", "s", "txtContent", "c", "txtTag", name + "c", "ddlType", "1", "btnSave", "x");
+            Assert.Equal("1", Q("select TypeID from Posts where ID={0}", id2));
             site.PostBack("/Admin/PostsManage.aspx?action=add", "txtTitle", name + "3", "txtSummary", "s", "txtContent", "c", "txtTag", name + "a", "ddlType", "0", "btnSave", "x");
-            site.Post("/Admin/PostsManage.aspx?action=del", "checkallid", id, "checkallid", Q("select ID from Posts where Title='{0}'", name + "2"));
+            site.Post("/Admin/PostsManage.aspx?action=del", "checkallid", id, "checkallid", id2);
             site.Get("/Admin/PostsManage.aspx?action=del&id=" + Q("select ID from Posts where Title='{0}'", name + "3"));
             Assert.Equal("0", Q("select count(*) from Posts where Title like '{0}%'", name));
         }
@@ -107,8 +114,9 @@ namespace Tests.Web
             Assert.Contains("共" + count + "条 2/" + (count + 9) / 10 + "页", page2);
             Assert.Equal(Math.Min(10, count - 10), page2.Split(new[] { "name=\"checkallid\"" }, StringSplitOptions.None).Length - 1);
             string id = Q("select ID from Terms where Name='{0}0'", name);
+            Site.Scalar("update Terms set Count=3, Createdate='2020-01-02 00:00:00' where ID=" + id);
             site.PostBack("/Admin/TagsManage.aspx?action=edit&id=" + id, "txtName", name + "x", "txtDescription", "d2", "txtDisplayOrder", "7", "btnSave", "x");
-            Assert.Equal("d2|7", Q("select Description || '|' || DisplayOrder from Terms where Name='{0}x'", name));
+            Assert.Equal("d2|7|3|2020-01-02", Q("select Description || '|' || DisplayOrder || '|' || Count || '|' || substr(Createdate, 1, 10) from Terms where Name='{0}x'", name));
             site.Post("/Admin/TagsManage.aspx?action=del", "checkallid", id, "checkallid", Q("select ID from Terms where Name='{0}1'", name));
             site.Get("/Admin/TagsManage.aspx?action=del&id=" + Q("select ID from Terms where Name='{0}2'", name));
             Assert.Equal("8", Q("select count(*) from Terms where Name like '{0}%'", name));
@@ -166,8 +174,9 @@ namespace Tests.Web
             string id = Q("select min(ID) from User where LoginName='{0}'", name);
             Assert.Equal("1", Q("select Enable || '' from User where ID={0}", id));
             fields[9] = "R2";
+            fields[14] = "chkEnableNot"; // Enable unticked
             site.PostBack("/Admin/UserManage.aspx?action=edit&id=" + id, fields);
-            Assert.Equal("R2", Q("select RealName from User where ID={0}", id));
+            Assert.Equal("R2|0", Q("select RealName || '|' || Enable from User where ID={0}", id));
             AssertListed("UserManage.aspx", "User", name);
             site.Post("/Admin/UserManage.aspx?action=del", "checkallid", id);
             site.Get("/Admin/UserManage.aspx?action=del&id=" + Q("select ID from User where LoginName='{0}'", name));

@@ -76,6 +76,7 @@ namespace eBlog.Web.Admin
         private void BindRoleSelect()
         {
             List<AdminRole> roles = dal.GetList<AdminRole>();
+            selRole_ID.Items.Clear();
             selRole_ID.Items.Add(new ListItem("请 选 择", ""));
             if (roles.Count == 0)
             {

@@ -85,7 +85,7 @@ namespace eBlog.Web.Admin
                 //更新字段--登录IP
                 adminEntity.LastLoginIP = Request.UserHostAddress;
                 if (adminEntity.LoginCount == null)
-                { adminEntity.LoginCount = 0; }
+                { adminEntity.LoginCount = 1; }
                 else
                 { adminEntity.LoginCount += 1; }
                 adminEntity.LastLoginTime = TimeParser.GetNowTime();

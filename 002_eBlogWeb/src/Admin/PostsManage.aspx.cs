@@ -124,7 +124,8 @@ namespace eBlog.Web.Admin
                 return;
             }
             string typeid = ddlType.SelectedValue;
-            var typeintid = int.Parse(Request.Form["ddlType"]);
+            int typeintid;
+            int.TryParse(Request.Form["ddlType"], out typeintid);
 
 #region 添加或编辑
             string title = this.txtTitle.Text;
@@ -169,9 +170,9 @@ namespace eBlog.Web.Admin
                     if (!isadd)
                     {
                         Terms commitTag = new Terms();
-                        var check = dal.Where("Name=@name").SetString("name", tagsNew[i]).GetList<Terms>();
+                        var check = dal.Where("Type=2 and Name=@name").SetString("name", tagsNew[i]).GetList<Terms>();
                         if (check.Count > 0)
-                            return;
+                            continue;
                         commitTag.Name = tagsNew[i];
                         commitTag.Description = tagsNew[i];
                         commitTag.DisplayOrder = 100;
@@ -213,11 +214,11 @@ namespace eBlog.Web.Admin
                 Posts p = dal.GetModel<Posts>(this.id);
 
                 //如果修改分类,原分类数量-1,新分类数量+1
-                if (p.TypeID != typeintid&&p.TypeID>0)
+                if (p.TypeID != typeintid)
                 {
                     //修改原分类-1
                     Terms type = dal.GetModel<Terms>(p.TypeID);
-                    if (type.Count > 0 && type.Count != null)
+                    if (type != null && type.Count > 0 && type.Count != null)
                     {
                         type.Count--;
                         dal.Update<Terms>(type);

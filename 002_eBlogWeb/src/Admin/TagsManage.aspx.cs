@@ -84,9 +84,7 @@ namespace eBlog.Web.Admin
 				tags.Name = name;
 				tags.Description = desc;
 				tags.DisplayOrder = order;
-				tags.Count = count;
 				tags.Type=2;
-				tags.Createdate = createdate;
 				dal.Update<Terms>(tags);
 				MessageBox.ShowAndRedirect(this.Page, "修 改 完 成!", Referrer.Value);
 			}

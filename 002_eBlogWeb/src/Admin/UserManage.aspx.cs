@@ -150,6 +150,7 @@ namespace eBlog.Web.Admin
                 model.RealName = RealName;
                 model.Address = Address;
                 model.Url = Url;
+                model.Enable = Enable;
                 dal.Update(model);
                 #endregion
             }

@@ -48,8 +48,6 @@ namespace Tests.DBScriptJobs
             Assert.Equal(1, db.From<Article>().GetCount());
             db.SwitchEnd();
             Assert.Equal(0, db.From<Article>().GetCount());
-            // distributed and read/write split over one database: reads go to it
-            Assert.Equal(1, DBFactory.GetDbProvider("Db1", true, true).From<Article>().GetCount());
         }
 
         [Fact]

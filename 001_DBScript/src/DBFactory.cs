@@ -42,7 +42,7 @@ namespace DBScript
         {
             // A name with a comma lists more than one config, and that switches on distributed
             // mode.
-            bool distributed = (name.Split(',').Length > 1) ? true : false; //是否分布式
+            bool distributed = name.Split(',').Length > 1; //是否分布式
             return GetDbProvider(name, distributed, true);
         }
 

@@ -66,7 +66,6 @@ namespace DBScript
                 // since DBNull cannot be assigned to it.
                 if (!dr.IsDBNull(index))
                 {
-                    object val = dr.GetValue(index);
                     pi.SetValue(model, dr.GetValue(index), null);
                 }
             }

@@ -56,9 +56,8 @@ namespace DBScript
         {
             // One-based row window. For example, index 3 and size 10 give a first row of 21 and a
             // length of 10; index 1 starts at row 1.
-            int more = (index - 1) * size + 1;
-            int less = size;
-            return this.LimitFirst(more).LimitLengh(less);
+            int first = (index - 1) * size + 1;
+            return this.LimitFirst(first).LimitLengh(size);
         }
         #endregion
 

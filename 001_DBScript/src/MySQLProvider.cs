@@ -52,9 +52,8 @@ namespace DBScript
         /// <returns>data</returns>
         public override IDBBase Page(int index, int size)//重载
         {
-            int more = (index - 1) * size + 1;
-            int less = size;
-            return this.LimitFirst(more).LimitLengh(less);
+            int first = (index - 1) * size + 1;
+            return this.LimitFirst(first).LimitLengh(size);
         }
         #endregion
 

@@ -371,7 +371,7 @@ namespace DBScript
             this.QueryBuilder.Table = m.TableName;
             // The id is written directly into the WHERE text, not bound as a parameter. Any WHERE
             // set earlier is overwritten.
-            return this.Where(string.Format("{0}={1}", m.PrimaryKey, (object)id)).Delete();
+            return this.Where(string.Format("{0}={1}", m.PrimaryKey, id)).Delete();
         }
         /// <summary>
         /// 删除
@@ -382,7 +382,7 @@ namespace DBScript
         {
             T m = new T();
             this.QueryBuilder.Table = m.TableName;
-            return this.Where(string.Format("{0}={1}", m.PrimaryKey, (object)id)).Delete();
+            return this.Where(string.Format("{0}={1}", m.PrimaryKey, id)).Delete();
         }
         /// <summary>
         /// 删除
@@ -439,8 +439,7 @@ namespace DBScript
             sb = sb.Replace(",", " ", sb.Length - 1, 1);
             sb.Append(" where " + m.PrimaryKey + "=@" + m.PrimaryKey);
             // Returns true only when at least one row was affected.
-            bool temp = this.From<T>().SetSQL(sb.ToString()).SetListParams(listParams).ExecuteNonQuery(QueryType.Update) > 0;
-            return temp;
+            return this.From<T>().SetSQL(sb.ToString()).SetListParams(listParams).ExecuteNonQuery(QueryType.Update) > 0;
         }
 
         /// <summary>
@@ -461,8 +460,7 @@ namespace DBScript
         /// <returns></returns>
         public virtual bool Update()
         {
-            bool temp = this.SetSQL(QueryBuilder.ExportUpdateFields()).ExecuteNonQuery(QueryType.Update) > 0;
-            return temp;
+            return this.SetSQL(QueryBuilder.ExportUpdateFields()).ExecuteNonQuery(QueryType.Update) > 0;
         }
         /// <summary>
         /// 设置查询的表名和主键
@@ -580,8 +578,7 @@ namespace DBScript
         {
             // The page index is 1-based. For example, Page(3, 20) skips 40 rows and takes 20.
             int first = (index - 1) * size;
-            int lengh = size;
-            return this.LimitFirst(first).LimitLengh(lengh);
+            return this.LimitFirst(first).LimitLengh(size);
         }
         /// <summary>
         /// 设置分页首条数据
@@ -715,12 +712,12 @@ namespace DBScript
                     {
                         listModel = new List<object[]>();
                     }
-                    List<object> temp = new List<object>();
+                    List<object> row = new List<object>();
                     for (int i = 0; i < dr.FieldCount; i++)
                     {
-                        temp.Add(dr.GetValue(i));
+                        row.Add(dr.GetValue(i));
                     }
-                    listModel.Add(temp.ToArray());
+                    listModel.Add(row.ToArray());
                 }
             }
             return listModel;
@@ -749,7 +746,7 @@ namespace DBScript
             {
                 ParameterName = this.QueryBuilder.PrimaryKey,
                 DbType = DbType.Int64,
-                Value = (object)id
+                Value = id
             }).Exists();
         }
         /// <summary>
@@ -787,7 +784,7 @@ namespace DBScript
         public virtual T GetModel<T>(int id) where T : DBModel, new()
         {
             T m = new T();
-            return this.Where(string.Format("{0}=@{0}", (object)m.PrimaryKey)).SetInt(m.PrimaryKey, id).GetModel<T>();
+            return this.Where(string.Format("{0}=@{0}", m.PrimaryKey)).SetInt(m.PrimaryKey, id).GetModel<T>();
         }
         /// <summary>
         /// 获取数据Model-主键
@@ -797,11 +794,11 @@ namespace DBScript
         public virtual T GetModel<T>(long id) where T : DBModel, new()
         {
             T m = new T();
-            return this.Where(string.Format("{0}=@{0}", (object)m.PrimaryKey)).SetParam(new DBParam()
+            return this.Where(string.Format("{0}=@{0}", m.PrimaryKey)).SetParam(new DBParam()
             {
                 ParameterName = m.PrimaryKey,
                 DbType = DbType.Int64,
-                Value = (object)id
+                Value = id
             }).GetModel<T>();
         }
         /// <summary>
@@ -871,11 +868,10 @@ namespace DBScript
                 return default(T);
             foreach (PropertyInfo pi in pis)
             {
-                DbColumnAttribute current = this.GetDBColumn(pi);
-                if (current != null)
+                DbColumnAttribute dbca = this.GetDBColumn(pi);
+                if (dbca != null)
                 {
-                    DataColumnCollection columns = dataRow.Table.Columns;
-                    if (columns.Contains(current.Name))
+                    if (dataRow.Table.Columns.Contains(dbca.Name))
                     {
                         try
                         {
@@ -883,8 +879,8 @@ namespace DBScript
                             // A value that still cannot be converted is ignored, leaving the
                             // property at its default.
                             Type type = Nullable.GetUnderlyingType(pi.PropertyType) ?? pi.PropertyType;
-                            object value = dataRow[current.Name];
-                            pi.SetValue(t, type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, type), (object[])null);
+                            object value = dataRow[dbca.Name];
+                            pi.SetValue(t, type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, type), null);
                         }
                         catch
                         {
@@ -915,13 +911,13 @@ namespace DBScript
             // against the same WHERE clause and parameters.
             QueryBase query = this.QueryBuilder;
             List<DBParam> list = this.Params;
-            List<T> items1 = this.GetList<T>();
+            List<T> items = this.GetList<T>();
             // SetListParams appends to the current Params list. When that list is the one held in
             // the local list, its entries are added a second time.
             int count = this.SetQuery(query).SetListParams(list).GetCount();
             ArrayList result = new ArrayList();
-            result.Add((object)items1);
-            result.Add((object)count);
+            result.Add(items);
+            result.Add(count);
             return result;
         }
 
@@ -1071,12 +1067,12 @@ namespace DBScript
             Type type = typeof(T);
             // The cache key is per concrete type, so each model class is reflected once and then
             // served from StaticHashCache.
-            string key = string.Format("Class.PropertyInfos.{0}", (object)type.FullName);
+            string key = string.Format("Class.PropertyInfos.{0}", type.FullName);
             StaticHashCache cache = new StaticHashCache();
             PropertyInfo[] propertyInfos = cache[key] as PropertyInfo[];
             if (propertyInfos == null)
                 propertyInfos = type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
-            cache[key] = (object)propertyInfos;
+            cache[key] = propertyInfos;
             return propertyInfos;
         }
         /// <summary>
@@ -1151,7 +1147,7 @@ namespace DBScript
             TimeSpan ts = DateTime.Now.Subtract(BeginTime);
             // There are 10,000 ticks per millisecond, and integer division truncates. For example,
             // 15,000 ticks gives 1 ms.
-            return ts.Ticks / 10000;
+            return ts.Ticks / TimeSpan.TicksPerMillisecond;
         }
 
         #endregion

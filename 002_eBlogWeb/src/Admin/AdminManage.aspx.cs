@@ -63,10 +63,10 @@ namespace eBlog.Web.Admin
             {
                 pageIdx = 1;
             }
-             ArrayList list = dal.Page(pageIdx, PageSize).GetListAndCount<eBlog.Entity.Admin>();
-             List<eBlog.Entity.Admin> LogList = list[0] as List<eBlog.Entity.Admin>;
-             ListCount = (int)list[1];
-             RPLIST.DataSource = LogList;
+             ArrayList result = dal.Page(pageIdx, PageSize).GetListAndCount<eBlog.Entity.Admin>();
+             List<eBlog.Entity.Admin> adminList = result[0] as List<eBlog.Entity.Admin>;
+             ListCount = (int)result[1];
+             RPLIST.DataSource = adminList;
              RPLIST.DataBind();
              PageNav.Text = Pager.PageInfo(ListCount, PageSize, pageIdx);
         }

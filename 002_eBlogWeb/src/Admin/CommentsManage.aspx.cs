@@ -83,10 +83,10 @@ namespace eBlog.Web.Admin
             {
                 pageIdx = 1;
             }
-            ArrayList list = dal.Page(pageIdx, PageSize).GetListAndCount<Comments>();
-            List<Comments> LogList = list[0] as List<Comments>;
-            ListCount = (int)list[1];
-            RPLIST.DataSource = LogList;
+            ArrayList result = dal.Page(pageIdx, PageSize).GetListAndCount<Comments>();
+            List<Comments> commentList = result[0] as List<Comments>;
+            ListCount = (int)result[1];
+            RPLIST.DataSource = commentList;
             RPLIST.DataBind();
             PageNav.Text = Pager.PageInfo(ListCount, PageSize, pageIdx);
         }

@@ -72,10 +72,10 @@ namespace eBlog.Web.Admin
             {
                 pageIdx = 1;
             }
-            ArrayList list = dal.Page(pageIdx, PageSize).GetListAndCount<Links>();
-            List<Links> LogList = list[0] as List<Links>;
-            ListCount = (int)list[1];
-            RPLIST.DataSource = LogList;
+            ArrayList result = dal.Page(pageIdx, PageSize).GetListAndCount<Links>();
+            List<Links> linkList = result[0] as List<Links>;
+            ListCount = (int)result[1];
+            RPLIST.DataSource = linkList;
             RPLIST.DataBind();
             PageNav.Text = Pager.PageInfo(ListCount, PageSize, pageIdx);
         }

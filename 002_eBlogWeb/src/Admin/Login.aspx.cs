@@ -89,7 +89,7 @@ namespace eBlog.Web.Admin
                 else
                 { adminEntity.LoginCount += 1; }
                 adminEntity.LastLoginTime = TimeParser.GetNowTime();
-                ((DBModel)adminEntity).TableName = "Admin";
+                adminEntity.TableName = "Admin";
                 //更新
                 dal.Update<eBlog.Entity.Admin>(adminEntity);
 

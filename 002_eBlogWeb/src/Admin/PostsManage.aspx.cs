@@ -72,11 +72,11 @@ namespace eBlog.Web.Admin
             {
                 curpage = 1;
             }
-            ArrayList list = dal.Where("CodeName is null").Page(curpage, PageSize).GetListAndCount<Posts>();
-            List<Posts> myList = list[0] as List<Posts>;
-            ListCount = (int)list[1];
+            ArrayList result = dal.Where("CodeName is null").Page(curpage, PageSize).GetListAndCount<Posts>();
+            List<Posts> postList = result[0] as List<Posts>;
+            ListCount = (int)result[1];
 
-            RPLIST.DataSource = myList;
+            RPLIST.DataSource = postList;
             RPLIST.DataBind();
             PageNav.Text = Pager.PageInfo(ListCount, PageSize, curpage);
         }
@@ -123,7 +123,6 @@ namespace eBlog.Web.Admin
                 ErrCodeStr.Value = strValue;
                 return;
             }
-            string typeid = ddlType.SelectedValue;
             int typeintid;
             int.TryParse(Request.Form["ddlType"], out typeintid);
 
@@ -179,13 +178,13 @@ namespace eBlog.Web.Admin
                         commitTag.Count = 1;
                         commitTag.Type = 2;
                         commitTag.Createdate = DateTime.Now;
-                        int id = dal.Add<Terms>(commitTag);
-                        if (id > 0)
+                        int tagId = dal.Add<Terms>(commitTag);
+                        if (tagId > 0)
                         {
                             if (string.IsNullOrEmpty(tag))
-                                tag = id.ToString();
+                                tag = tagId.ToString();
                             else
-                                tag = tag + "," + id;
+                                tag = tag + "," + tagId;
                         }
                     }
                 }
@@ -343,11 +342,11 @@ namespace eBlog.Web.Admin
         /// </summary>
         private void delInfo()
         {
-            string typeids = PageValidate.Form("checkallid");
-            if (!string.IsNullOrEmpty(typeids))
+            string postIds = PageValidate.Form("checkallid");
+            if (!string.IsNullOrEmpty(postIds))
             {
                 List<string> ids = new List<string>();
-                foreach (string s in typeids.Split(','))
+                foreach (string s in postIds.Split(','))
                 {
                     int value;
                     if (int.TryParse(s.Trim(), out value))

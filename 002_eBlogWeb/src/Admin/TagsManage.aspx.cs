@@ -68,8 +68,8 @@ namespace eBlog.Web.Admin
 			if (!PageValidate.IsNumber(txtDisplayOrder.Text)) { ErrorArr.Add("txtDisplayOrder::DisplayOrder必须输入数字整数！"); } 
 			if (ErrorArr.Count > 0)
 			{
-				string[] n = ((string[])ErrorArr.ToArray(typeof(string)));
-				string str = String.Join("\\n", n);
+				string[] errors = (string[])ErrorArr.ToArray(typeof(string));
+				string str = String.Join("\\n", errors);
 				MessageBox.Show(this.Page, str);
 				return;
 			}

@@ -81,10 +81,10 @@ namespace eBlog.Web.Admin
             {
                 pageIdx = 1;
             }
-            ArrayList list = dal.Page(pageIdx, PageSize).GetListAndCount<eBlog.Entity.User>();
-             List<eBlog.Entity.User> LogList = list[0] as List<eBlog.Entity.User>;
-             ListCount = (int)list[1];
-             RPLIST.DataSource = LogList;
+            ArrayList result = dal.Page(pageIdx, PageSize).GetListAndCount<eBlog.Entity.User>();
+             List<eBlog.Entity.User> userList = result[0] as List<eBlog.Entity.User>;
+             ListCount = (int)result[1];
+             RPLIST.DataSource = userList;
              RPLIST.DataBind();
             PageNav.Text = Pager.PageInfo(ListCount, PageSize, pageIdx);
         }

@@ -70,8 +70,7 @@ namespace eBlog.Web.Users
                         cookie["id"] = userid.ToString();
                         cookie["name"] = Server.UrlEncode(user.LoginName);
 
-                        string str1 = user.LoginName;
-                        cookie["key"] = MD5.FormatCookie(str1);
+                        cookie["key"] = MD5.FormatCookie(user.LoginName);
                         cookie.Expires = DateTime.Now.AddMinutes(300);
                         Response.Cookies.Add(cookie);
                         Response.Redirect(ConfigHelper.SiteUrl);

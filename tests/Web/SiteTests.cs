@@ -5,8 +5,8 @@ using Xunit;
 
 namespace Tests.Web
 {
-    /// <summary>Jobs 11 to 18, over HTTP against the started site.</summary>
-    public class SiteJobs
+    /// <summary>The admin and registration pages, over HTTP against the started site.</summary>
+    public class SiteTests
     {
         const string PwMd5 = "8fe4c11451281c094a6578e6ddbf5eed"; // MD5("pw")
         readonly Site site = new Site();

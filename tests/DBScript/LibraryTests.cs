@@ -7,10 +7,10 @@ using System.IO;
 using DBScript;
 using Xunit;
 
-namespace Tests.DBScriptJobs
+namespace Tests.DBScript
 {
-    /// <summary>Jobs 1, 2 and 6 to 10.</summary>
-    public class LibraryJobs
+    /// <summary>Config, factory, several connections, SQL log, DBHelper, SQLiteHelper and the SQL Server builders.</summary>
+    public class LibraryTests
     {
         static readonly string cs = DBFactory.GetConnectionString("DBScript");
 

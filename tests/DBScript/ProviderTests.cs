@@ -8,7 +8,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-namespace Tests.DBScriptJobs
+namespace Tests.DBScript
 {
     public class Article : DBModel
     {
@@ -19,13 +19,13 @@ namespace Tests.DBScriptJobs
         public DateTime CreateDate { get; set; }
     }
 
-    /// <summary>Jobs 3 to 5 through DBFactory, run once per database.</summary>
-    public abstract class ProviderJobs
+    /// <summary>Reads, writes and transactions through DBFactory, run once per database.</summary>
+    public abstract class ProviderTests
     {
         protected abstract string Name { get; }
         protected readonly IDBBase db;
 
-        protected ProviderJobs(string createTable)
+        protected ProviderTests(string createTable)
         {
             db = DBFactory.GetDbProvider(Name);
             db.SetSQL("drop table if exists Article").ExecuteNonQuery();
@@ -120,15 +120,15 @@ namespace Tests.DBScriptJobs
         }
     }
 
-    public class SQLiteJobs : ProviderJobs
+    public class SQLiteProviderTests : ProviderTests
     {
-        public SQLiteJobs() : base("create table Article (ID INTEGER PRIMARY KEY AUTOINCREMENT, Title text, Hits int, CreateDate datetime)") { }
+        public SQLiteProviderTests() : base("create table Article (ID INTEGER PRIMARY KEY AUTOINCREMENT, Title text, Hits int, CreateDate datetime)") { }
         protected override string Name { get { return "DBScript"; } }
     }
 
-    public class MySQLJobs : ProviderJobs
+    public class MySQLProviderTests : ProviderTests
     {
-        public MySQLJobs() : base("create table Article (ID int auto_increment primary key, Title varchar(50), Hits int, CreateDate datetime)") { }
+        public MySQLProviderTests() : base("create table Article (ID int auto_increment primary key, Title varchar(50), Hits int, CreateDate datetime)") { }
         protected override string Name { get { return "MySQL"; } }
     }
 }

@@ -5,13 +5,13 @@ set -euo pipefail
 cd "$(dirname "$0")"
 PORT=${PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9000}
-SITE=${SITE:-$PWD/002_eBlogWeb/src}
+SITE=${SITE:-$PWD/eBlogWeb/src}
 RUN=${RUN:-$PWD/.run}
 
-dotnet build 002_eBlogWeb/eBlogWeb.csproj -nologo -v q
+dotnet build eBlogWeb/eBlogWeb.csproj -nologo -v q
 [ -f "$SITE/App_Data/eblog.db" ] || sqlite3 "$SITE/App_Data/eblog.db" < "$SITE/App_Data/eblog.sql"
 mkdir -p "$RUN"
-sed -e "s#@RUN@#$RUN#g" -e "s#@SITE@#$SITE#g" -e "s#@PORT@#$PORT#g" -e "s#@FCGI_PORT@#$FCGI_PORT#g" 002_eBlogWeb/nginx.conf > "$RUN/nginx.conf"
+sed -e "s#@RUN@#$RUN#g" -e "s#@SITE@#$SITE#g" -e "s#@PORT@#$PORT#g" -e "s#@FCGI_PORT@#$FCGI_PORT#g" eBlogWeb/nginx.conf > "$RUN/nginx.conf"
 
 export MONO_IOMAP=all
 fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:$FCGI_PORT &

@@ -5,7 +5,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 
 dotnet build tests/Tests.csproj -nologo -v q
-dotnet build 002_eBlogWeb/eBlogWeb.csproj -nologo -v q
+dotnet build eBlogWeb/eBlogWeb.csproj -nologo -v q
 
 if ! mysqladmin ping -h 127.0.0.1 --silent 2>/dev/null; then
     mkdir -p /run/mysqld && chown mysql:mysql /run/mysqld
@@ -18,9 +18,9 @@ mysql -e "CREATE DATABASE IF NOT EXISTS dbscript_test;
   GRANT ALL ON dbscript_test.* TO 'dbscript'@'localhost';
   GRANT ALL ON dbscript_test.* TO 'dbscript'@'127.0.0.1';"
 
-# 站点测试用站点根目录的副本和新数据库,不动 002_eBlogWeb/src/App_Data/eblog.db
+# 站点测试用站点根目录的副本和新数据库,不动 eBlogWeb/src/App_Data/eblog.db
 export EBLOG_SITE="$PWD/.run/test-site" EBLOG_URL="http://127.0.0.1:8090"
-rm -rf "$EBLOG_SITE" && mkdir -p .run && cp -r 002_eBlogWeb/src "$EBLOG_SITE" && rm -f "$EBLOG_SITE/App_Data/eblog.db"
+rm -rf "$EBLOG_SITE" && mkdir -p .run && cp -r eBlogWeb/src "$EBLOG_SITE" && rm -f "$EBLOG_SITE/App_Data/eblog.db"
 sed -i "s#http://127.0.0.1:8080/#$EBLOG_URL/#" "$EBLOG_SITE/web.config"
 SITE="$EBLOG_SITE" PORT=8090 FCGI_PORT=9090 RUN="$PWD/.run/test-nginx" ./start.sh > .run/test-site.log 2>&1 &
 site_pid=$!
